@@ -1,0 +1,36 @@
+using System.Collections;
+using UnityEngine;
+using TMPro;
+
+public class DodgeText : MonoBehaviour
+{
+
+    TextMeshPro text;
+
+    void OnEnable()
+    {
+        text = transform.gameObject.GetComponent<TextMeshPro>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        float yPos = 0.1f;
+        transform.position += new Vector3(0, yPos) * Time.deltaTime;
+
+
+    }
+
+    public void StartPopup(GameObject go)
+    {
+        transform.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, go.transform.position.y + 1.2f, go.transform.position.z);
+        StartCoroutine(timer());
+    }
+
+    IEnumerator timer()
+    {
+        yield return new WaitForSeconds(1f);
+
+        Destroy(gameObject);
+    }
+}
