@@ -31,7 +31,7 @@ public class CameraShake : MonoBehaviour
         if (shakeTimer > 0)
         {
             shakeTimer -= Time.deltaTime;
-            cineVirCam.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>().m_AmplitudeGain = Mathf.Lerp(startingIntensity, 0f, (shakeTimer/shakeTimerTotal)); 
+            cineVirCam.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>().m_AmplitudeGain = Mathf.Lerp(0f, startingIntensity, (shakeTimer/shakeTimerTotal)); 
         }
     }
 }

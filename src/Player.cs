@@ -47,11 +47,12 @@ public class Player : MonoBehaviour
     {
         if(actionType == "Attack")
         {
-            StartCoroutine(AttackTimer(cardValue));
+            StartCoroutine(AttackTimer(cardValue, attackVal));
             Debug.Log("PLAYER SHOULD ATTACK");
         }
         else if(actionType == "Magic")
         {
+            StartCoroutine(AttackTimer(cardValue, magicVal));
             Debug.Log("PLAYER SHOULD DO MAGIC");
         }
         else if(actionType == "Heal")
@@ -61,9 +62,9 @@ public class Player : MonoBehaviour
         }
     }
 
-    IEnumerator AttackTimer(float cardValue)
+    IEnumerator AttackTimer(float cardValue, float statVal)
     {
-        float totalDamage = cardValue * attackVal;
+        float totalDamage = cardValue * statVal;
 
 
         yield return new WaitForSeconds(.5f);
