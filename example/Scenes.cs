@@ -85,12 +85,13 @@ public static class Scenes
         TextMeshProUGUI enemyName = Text("EnemyName", canvas, "");
         foreach (Component fighter in new Component[] { player, enemy })
         {
-            var hud = Make(fighter.gameObject.name + "HUD", canvas, typeof(PlayerInfoVisuals)).GetComponent<PlayerInfoVisuals>();
+            string who = fighter.gameObject.name;
+            var hud = Make(who + "HUD", canvas, typeof(PlayerInfoVisuals)).GetComponent<PlayerInfoVisuals>();
             hud.player = fighter.gameObject;
-            hud.healthRemaining = Make(fighter.gameObject.name + "HealthBar", hud.transform);
-            hud.baseAttackStat_Text = Text(fighter.gameObject.name + "Attack", hud.transform, "");
-            hud.baseMagicStat_Text = Text(fighter.gameObject.name + "Magic", hud.transform, "");
-            hud.baseHealStat_Text = Text(fighter.gameObject.name + "Heal", hud.transform, "");
+            hud.healthRemaining = Make(who + "HealthBar", hud.transform);
+            hud.baseAttackStat_Text = Text(who + "Attack", hud.transform, "");
+            hud.baseMagicStat_Text = Text(who + "Magic", hud.transform, "");
+            hud.baseHealStat_Text = Text(who + "Heal", hud.transform, "");
             Set(hud, "enemyName", enemyName);
             for (int i = 0; i < moves.Length; i++) Set(hud, "move" + (i + 1), moves[i]);
         }

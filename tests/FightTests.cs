@@ -54,7 +54,7 @@ public class FightTests
     public void EveryHandSlotIsDealtACardOfTheDeckAndRefilledAfterTheTurn()
     {
         Fight();
-        card[] deck = Scenes.Deck().ToArray();
+        card[] deck = Fc.cards.ToArray();
         for (int i = 1; i <= 5; i++)
         {
             Assert.Equal(1, GameObject.Find("Slot" + i).transform.childCount);

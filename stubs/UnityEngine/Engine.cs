@@ -65,15 +65,16 @@ namespace UnityEngine
                 if (Live(behaviour)) Call(behaviour, "Update");
             foreach (var coroutine in coroutines.ToList())
             {
-                if (coroutine.owner == null || Time.time < coroutine.wake) continue;
+                if (Time.time < coroutine.wake) continue;
                 coroutines.Remove(coroutine);
                 Resume(coroutine.owner, coroutine.routine);
             }
             foreach (Object obj in destroyQueue.ToList())
                 Remove(obj);
             destroyQueue.Clear();
-            coroutines.RemoveAll(c => c.owner == null);
             if (sceneToLoad >= 0) Load();
+            // An object's coroutines end with it
+            coroutines.RemoveAll(c => c.owner == null);
         }
 
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
