@@ -329,13 +329,13 @@ public class Fight_Controller : MonoBehaviour
 
     public void CardCheck()
     {
-        if(attackTotal > magicTotal && attackTotal > healTotal)
+        if(attackTotal >= magicTotal && attackTotal >= healTotal)
         {
             actionType = "Attack";
             cardsValue = attackTotal;
             
         }
-        else if(magicTotal > attackTotal && magicTotal > healTotal)
+        else if(magicTotal > attackTotal && magicTotal >= healTotal)
         {
             actionType = "Magic";
             cardsValue = magicTotal;

@@ -134,6 +134,7 @@ public class FightTests
             ("Fireball", "Tidal Wave", "Attack", 7f),
             ("Healing Spring", "Bloom", "Heal", 19.5f),
             ("Rockslide", "Fireball", "Attack", 15.6f),
+            ("Thorn Lash", "Breeze", "Attack", 5f),
         };
         foreach (var pair in pairs)
         {
