@@ -79,7 +79,7 @@ public class Enemy : MonoBehaviour
     public void SpawnEnemy()
     {
         int randomEnemy = Random.Range(0, enemies.Length);
-        GameObject enemyObj = Instantiate(enemies[randomEnemy], transform.position, Quaternion.identity) as GameObject;
+        GameObject enemyObj = Instantiate(enemies[randomEnemy], transform.position, Quaternion.identity);
         enemyObj.transform.SetParent(gameObject.transform);
         enemyObj.transform.localScale = new Vector3(-1, 1, 1);
 
@@ -162,23 +162,21 @@ public class Enemy : MonoBehaviour
     //Logic to heal given health with delay on action
     IEnumerator HealTimer(float healAmount)
     {   
-        float totalHeal = healAmount;
-
         yield return new WaitForSeconds(0.5f);
         
         enemyAni.ResetTrigger("Heal");
         enemyAni.SetTrigger("Heal");
         
-        GameObject healObj = Instantiate(healText, gameObject.transform.position, Quaternion.identity) as GameObject;
+        GameObject healObj = Instantiate(healText, gameObject.transform.position, Quaternion.identity);
         healObj.transform.SetParent(gameObject.transform);
         healObj.transform.localPosition = new Vector3(-5, 0, 0);
 
-        healObj.GetComponent<PopupText>().StartPopup(totalHeal, gameObject, "Heal");
+        healObj.GetComponent<PopupText>().StartPopup(healAmount, gameObject, "Heal");
 
         yield return new WaitForSeconds(0.5f);
 
-        Debug.Log("Should have healed " + totalHeal);
-        currentHealth = currentHealth + totalHeal;
+        Debug.Log("Should have healed " + healAmount);
+        currentHealth = currentHealth + healAmount;
         
         yield return new WaitForSeconds(0.5f);
 
@@ -199,7 +197,7 @@ public class Enemy : MonoBehaviour
 
         currentHealth = currentHealth - damageAmount;
         
-        GameObject dmgObj = Instantiate(damageText, gameObject.transform.position, Quaternion.identity) as GameObject;
+        GameObject dmgObj = Instantiate(damageText, gameObject.transform.position, Quaternion.identity);
         dmgObj.transform.SetParent(gameObject.transform);
         dmgObj.transform.localPosition = new Vector3(0, 2, 0);
 
@@ -240,7 +238,7 @@ public class Enemy : MonoBehaviour
             effectsSource.clip = dodgeClips[randomClip];
             effectsSource.Play();
 
-        GameObject dogObj = Instantiate(dodgeText, gameObject.transform.position, Quaternion.identity) as GameObject;
+        GameObject dogObj = Instantiate(dodgeText, gameObject.transform.position, Quaternion.identity);
         dogObj.transform.SetParent(gameObject.transform);
 
         dogObj.GetComponent<DodgeText>().StartPopup(gameObject);
