@@ -238,10 +238,10 @@ public class Enemy : MonoBehaviour
             effectsSource.clip = dodgeClips[randomClip];
             effectsSource.Play();
 
-        GameObject dogObj = Instantiate(dodgeText, gameObject.transform.position, Quaternion.identity);
-        dogObj.transform.SetParent(gameObject.transform);
+        GameObject dodgeObj = Instantiate(dodgeText, gameObject.transform.position, Quaternion.identity);
+        dodgeObj.transform.SetParent(gameObject.transform);
 
-        dogObj.GetComponent<DodgeText>().StartPopup(gameObject);
+        dodgeObj.GetComponent<DodgeText>().StartPopup(gameObject);
 
         enemyAni.ResetTrigger("Dodge");
         enemyAni.SetTrigger("Dodge");
